@@ -82,7 +82,13 @@ public class MissionController : MonoBehaviour
 
     private void GameRevived()
     {
-
+        int revives = PlayerPrefs.GetInt("total_revive", 0);
+        revives++;
+        PlayerPrefs.SetInt("total_revive", revives);
+        if (revives == 2)
+        {
+            eventOnFirstMissionUnlocked(2);
+        }
     }
 
     private void FallAndLanded()
@@ -174,6 +180,7 @@ public class MissionController : MonoBehaviour
         PlayerController.eventOnPlayerDead += NewGamePlayed;
         PlayerController.eventOnPlayerFallAndLand += FallAndLanded;
         PlayerController.eventOnPlayerDeadWithPoint += Score;
+        AdMob.EventOnVideoAdRewarded += GameRevived;
     }
 
     private void OnDisable()
@@ -182,6 +189,7 @@ public class MissionController : MonoBehaviour
         PlayerController.eventOnPlayerDead -= NewGamePlayed;
         PlayerController.eventOnPlayerFallAndLand -= FallAndLanded;
         PlayerController.eventOnPlayerDeadWithPoint -= Score;
+        AdMob.EventOnVideoAdRewarded -= GameRevived;
     }
 
     /// <summary>

@@ -117,6 +117,7 @@ public class PlayerController : MonoBehaviour
         // Frozen until Play sets timeScale back to 1.
         Time.timeScale = 0;
         player = GetComponent<Rigidbody>();
+        StartCoroutine(ResetNew(false));
     }
 
     /// <summary>

@@ -143,11 +143,22 @@ public class UIController : MonoBehaviour {
 
     void OnApplicationPause(bool pause)
     {
-
+        if (pause && Time.timeScale != 0)
+        {
+            pauseScreen.SetActive(true);
+            Time.timeScale = 0;
+        }
     }
 
     public void OnClickContinue() {
+        StartCoroutine(OnClickContinueDelay());
+    }
 
+    IEnumerator OnClickContinueDelay()
+    {
+        yield return new WaitForSecondsRealtime(Cons.BUTTON_DELAY);
+        pauseScreen.SetActive(false);
+        Time.timeScale = 1;
     }
 
     /// <summary>

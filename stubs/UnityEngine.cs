@@ -50,6 +50,10 @@ namespace UnityEngine
             return Engine.WakeCopy(copy);
         }
 
+        /// <summary>The components of that type on active objects, in creation order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+
         internal Object Copy() => (Object)MemberwiseClone();
     }
 
@@ -73,6 +77,7 @@ namespace UnityEngine
         public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -111,6 +116,8 @@ namespace UnityEngine
             MarkDestroyed();
         }
 
+        internal IEnumerable<GameObject> Tree() => transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this);
+
         void MarkDestroyed()
         {
             destroyed = true;
@@ -125,6 +132,9 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
+            gameObject.Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
     }
 
     public class Behaviour : Component

@@ -49,7 +49,7 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> triggering = new HashSet<(Collider, Collider)>();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) =>
-            Engine.colliders.Where(c => c.live && Meets(c, position, radius + ContactOffset, out _, out _)).ToArray();
+            Engine.colliders.Where(c => c.live && Meets(c, position, radius + ContactOffset, out _, out _, out _)).ToArray();
 
         internal static void Clear()
         {
@@ -73,30 +73,32 @@ namespace UnityEngine
             var triggeringNow = new HashSet<(Collider, Collider)>();
             // Every pair this game has holds a sphere, so each pair is found from its sphere.
             foreach (var sphere in live.OfType<SphereCollider>())
+            {
+                var body = sphere.GetComponent<Rigidbody>();
                 foreach (var other in live)
                 {
                     if (other.gameObject == sphere.gameObject) continue;
-                    var body = sphere.GetComponent<Rigidbody>();
                     if (sphere.isTrigger || other.isTrigger)
                     {
-                        if ((body != null || other.GetComponent<Rigidbody>() != null) && Meets(other, sphere.transform.position, Radius(sphere), out _, out _))
+                        if (Meets(other, sphere.transform.position, Radius(sphere), out _, out _, out _) && (body != null || other.GetComponent<Rigidbody>() != null))
                             triggeringNow.Add(Pair(sphere, other));
                     }
-                    else if (body != null && !body.isKinematic && Meets(other, sphere.transform.position, Radius(sphere), out var normal, out var depth))
+                    else if (body != null && !body.isKinematic && Meets(other, sphere.transform.position, Radius(sphere), out var normal, out var depth, out var surface))
                     {
                         body.transform.position += normal * depth;
-                        float into = Vector3.Dot(body.velocity, normal);
-                        if (into < 0) body.velocity -= normal * into;
+                        float into = Vector3.Dot(body.velocity, surface);
+                        if (into < 0) body.velocity -= surface * into;
                         touchingNow.Add((sphere, other));
                     }
                 }
+            }
             foreach (var (a, b) in touchingNow.Where(p => !touching.Contains(p)))
             {
                 Tell(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
                 Tell(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
             }
-            Trigger(triggeringNow.Where(p => !triggering.Contains(p)).ToArray(), "OnTriggerEnter");
             Trigger(triggering.Where(p => !triggeringNow.Contains(p)).ToArray(), "OnTriggerExit");
+            Trigger(triggeringNow.Where(p => !triggering.Contains(p)).ToArray(), "OnTriggerEnter");
             touching = touchingNow;
             triggering = triggeringNow;
         }
@@ -126,19 +128,21 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Whether a sphere meets the collider; if so, the normal that pushes the sphere out of it
-        /// and how deep the sphere is in.
+        /// Whether a sphere meets the collider; if so, the normal that pushes the sphere out of it,
+        /// how deep the sphere is in, and the surface whose way in the sphere's velocity is lost:
+        /// a sphere above a box's top face rides over its edges as over the face, as over the
+        /// seams of a smooth road, instead of being thrown up by them.
         /// </summary>
-        static bool Meets(Collider c, Vector3 center, float radius, out Vector3 normal, out float depth)
+        static bool Meets(Collider c, Vector3 center, float radius, out Vector3 normal, out float depth, out Vector3 surface)
         {
-            normal = Vector3.up;
+            normal = surface = Vector3.up;
             depth = 0;
             Vector3 offset = center - c.transform.position;
             if (c is SphereCollider s)
             {
                 float reach = radius + Radius(s), distance = offset.magnitude;
                 if (distance >= reach) return false;
-                if (distance > 1e-6f) normal = offset / distance;
+                if (distance > 1e-6f) normal = surface = offset / distance;
                 depth = reach - distance;
                 return true;
             }
@@ -154,13 +158,14 @@ namespace UnityEngine
             if (gap > 0)
             {
                 normal = rotation * (outside / gap);
+                surface = p.y > half.y ? rotation * Vector3.up : normal;
                 depth = radius - gap;
                 return true;
             }
             // The centre is inside the box: out through the nearest face.
             float dx = half.x - Math.Abs(p.x), dy = half.y - Math.Abs(p.y), dz = half.z - Math.Abs(p.z);
             Vector3 face = dx < dy && dx < dz ? new Vector3(Side(p.x), 0, 0) : dy < dz ? new Vector3(0, Side(p.y), 0) : new Vector3(0, 0, Side(p.z));
-            normal = rotation * face;
+            normal = surface = rotation * face;
             depth = radius + Math.Min(dx, Math.Min(dy, dz));
             return true;
         }
