@@ -77,7 +77,7 @@ public static class MainScene
         player.path = player.realPath[0];
         player.scoreController = pieces;
 
-        player.gamePlay = Make("Music", null).AddComponent<AudioSource>();
+        player.gamePlay = Make("GamePlayMusic", null).AddComponent<AudioSource>();
         player.checkpointAudioSource = Make("CheckpointSound", null).AddComponent<AudioSource>();
         player.gameEndAudioSource = Make("FallSound", null).AddComponent<AudioSource>();
 
@@ -215,7 +215,9 @@ public static class MainScene
             var rotation = Quaternion.LookRotation(points[i] - points[i - 1]);
             box.transform.localRotation = rotation;
             box.transform.localPosition = (points[i] + points[i - 1]) / 2 + rotation * new Vector3(0, -0.3f - RoadThickness / 2, 0);
-            box.GetComponent<BoxCollider>().size = new Vector3(RoadWidth, RoadThickness, chord + 0.5f);
+            // Each box reaches over half of each neighbour, so that a side point leaves a box
+            // just before it touches the one after next: it is then always on the road's boxes.
+            box.GetComponent<BoxCollider>().size = new Vector3(RoadWidth, RoadThickness, 2 * chord - 1.07f);
         }
         var score = piece.AddComponent<ScoreController>();
         score.curve = curve;
@@ -292,7 +294,9 @@ public static class MainScene
         marker.targetTransform = ball;
         marker.move = move;
         var point = Make(name + "Side", null, typeof(SphereCollider), typeof(Rigidbody), typeof(SidePointController));
-        point.GetComponent<SphereCollider>().isTrigger = true;
+        var sphere = point.GetComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = 0.6f;
         point.GetComponent<Rigidbody>().isKinematic = true;
         point.GetComponent<SidePointController>().target = marker.transform;
         var side = point.AddComponent<SideParticleController>();

@@ -50,6 +50,7 @@ public class GameTests
     {
         Run("click Play", "wait 0.6");
         Assert.True(RunUntil(() => Time.timeScale == 0));
+        Run("wait 0.1");
     }
 
     /// <summary>The checkpoints of a road piece, by their place along it.</summary>
@@ -82,6 +83,12 @@ public class GameTests
         Assert.Equal(new[] { "1", "2" }, checkpoints.Skip(30).Take(2).Select(Label));
         Assert.True(Advertisement.IsReady());
         Assert.True(GoogleMobileAds.Api.RewardBasedVideoAd.Instance.IsLoaded());
+
+        // Later loads in the same run hide the loading panel after one frame.
+        Host.Start();
+        Run("wait 0.05");
+        Assert.Null(Find("LoadingPanel"));
+        Assert.NotNull(Find("MainScreen"));
     }
 
     [Fact]
@@ -92,9 +99,9 @@ public class GameTests
         Assert.NotNull(Find("GamePlayScreen"));
         Assert.Null(Find("MainScreen"));
         Assert.Equal(1, Time.timeScale);
-        Assert.False(Playing("Music"));
+        Assert.False(Playing("GamePlayMusic"));
         Run("wait 1");
-        Assert.True(Playing("Music"));
+        Assert.True(Playing("GamePlayMusic"));
     }
 
     [Fact]
@@ -161,6 +168,253 @@ public class GameTests
         Assert.True(RunUntil(() => Player.track1.position.y < Player.track2.position.y));
         Assert.True(Autopilot(() => Player.track2.position.y < Player.track1.position.y, 170));
         Assert.Equal(new[] { "48", "49" }, Checkpoints(0).Take(2).Select(Label));
+    }
+
+    [Fact]
+    public void GameOverStopsTimeAndOffersARevive()
+    {
+        Start();
+        PlayUntilGameOver();
+        Assert.False(Playing("GamePlayMusic"));
+        Assert.Null(Find("GamePlayScreen"));
+        Assert.NotNull(Find("GameEndPanel"));
+        Assert.Equal("4", Text("EndScore"));
+        Assert.Equal("5", Text("ReviveCount"));
+        Assert.Contains("InterstitialAd shown", log.ToString());
+        Run("wait 0.5");
+        Assert.True(Grounded);
+        Assert.True((Checkpoints(0)[33].transform.position - Ball.position).magnitude < 1);
+        Run("wait 6");
+        Assert.Null(Find("Revive"));
+        Assert.NotNull(Find("GameEndPanel"));
+    }
+
+    [Fact]
+    public void ReviveGoesOnFromTheLastCheckpoint()
+    {
+        Start();
+        PlayUntilGameOver();
+        Run("click Revive", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Null(Find("GameEndPanel"));
+        Assert.NotNull(Find("GamePlayScreen"));
+        Assert.Null(Find("Fade"));
+        float z = Ball.position.z;
+        Run("wait 1");
+        Assert.True(Grounded);
+        Assert.True(Ball.position.z > z + 3);
+        Assert.Equal(1, PlayerPrefs.GetInt("total_revive"));
+    }
+
+    [Fact]
+    public void RestartBeginsANewGame()
+    {
+        Start();
+        PlayUntilGameOver();
+        var oldBall = Find("Ball");
+        Run("click Restart", "wait 0.1");
+        Assert.True(oldBall == null);
+        Assert.NotNull(Find("MainScreen"));
+        Assert.Null(Find("GameEndPanel"));
+        Assert.Equal("0", Player.currentScoreText.text);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal("4", Text("BestScore"));
+        Assert.True(Grounded);
+    }
+
+    [Fact]
+    public void MissionsUnlockTheirItemsAndLockedItemsShowTheirMission()
+    {
+        Start(prefs: new[] { ("total_game_played", 4), ("total_score", 96) });
+        PlayUntilGameOver();
+        Run("wait 0.5", "click Restart", "wait 0.1", "click Shop", "wait 0.6");
+        Assert.Equal("Use", Text("Ball0Text"));
+        Assert.Equal("Use", Text("Ball3Text"));
+        Assert.Equal("revive 2 times", Text("Ball2Text"));
+        Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("18"));
+        Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("17"));
+    }
+
+    [Fact]
+    public void TheSecondReviveUnlocksBallTwo()
+    {
+        Start(prefs: new[] { ("total_revive", 1) });
+        PlayUntilGameOver();
+        Run("click Revive");
+        Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("2"));
+    }
+
+    [Fact]
+    public void TheShopSwapsBallsAndRoadsAndSlides()
+    {
+        Start(prefs: new[] { ("3", 2), ("12", 2) });
+        Run("click Shop", "wait 0.6");
+        Assert.NotNull(Find("ShopScreen"));
+        Assert.NotNull(Find("BallPanel"));
+        Run("click Ball3", "wait 0.6");
+        Assert.Equal("BallModel3", Ball.GetChild(0).gameObject.name);
+        Assert.Equal(3, PlayerPrefs.GetInt("current_ball"));
+        float x = Find("Ball3").transform.position.x;
+        Run("click BallLeft", "wait 0.5");
+        Assert.Equal(x - 300, Find("Ball3").transform.position.x, 1);
+        Run("swipe BallPanel 80", "wait 0.5");
+        Assert.Equal(x, Find("Ball3").transform.position.x, 1);
+        Run("click TrackTab", "wait 0.6");
+        Assert.Null(Find("BallPanel"));
+        Run("click Road12", "wait 0.6");
+        Assert.Equal("Road12", Player.track1.GetComponent<Renderer>().material.name);
+        Assert.Equal("Road12", Player.track2.GetComponent<Renderer>().material.name);
+        Run("click Back", "wait 0.6");
+        Assert.NotNull(Find("MainScreen"));
+        Assert.Null(Find("ShopScreen"));
+    }
+
+    [Fact]
+    public void SettingsSlideOutAndTheMusicButtonTogglesSound()
+    {
+        Start();
+        var music = Find("Managers").GetComponent<UIController>().soundButton;
+        Run("click Setting");
+        Assert.True(Playing("Setting"));
+        Run("wait 1.5");
+        Assert.Equal(new Vector3(150, -50, 0).ToString(), music.transform.localPosition.ToString());
+        Run("click Music", "wait 1.1");
+        Assert.Equal(1, PlayerPrefs.GetInt("muted"));
+        Assert.Equal("Muted", music.GetComponent<Image>().sprite.name);
+        Run("click Music", "wait 1.1");
+        Assert.Equal(0, PlayerPrefs.GetInt("muted"));
+        Assert.Equal("Unmuted", music.GetComponent<Image>().sprite.name);
+        Assert.True(Playing("GamePlayMusic"));
+        Run("click Favorite");
+        Assert.Contains("OpenURL https://", log.ToString());
+        Run("click Setting", "wait 1.5");
+        Assert.Null(Find("Music"));
+    }
+
+    [Fact]
+    public void TheBackKeyOffersToQuitFromTheMainScreenOnly()
+    {
+        Start();
+        Run("key Escape", "wait 0.1");
+        Assert.NotNull(Find("ExitScreen"));
+        Run("click No", "wait 0.6");
+        Assert.NotNull(Find("MainScreen"));
+        Run("key Escape", "wait 0.1", "click Yes", "wait 0.6");
+        Assert.True(Application.quitRequested);
+
+        Start();
+        Run("click Play", "wait 0.6", "key Escape", "wait 0.1");
+        Assert.Null(Find("ExitScreen"));
+        Assert.NotNull(Find("GamePlayScreen"));
+    }
+
+    [Fact]
+    public void PauseStopsARunAndContinueResumesIt()
+    {
+        Start();
+        Run("pause");
+        Assert.Null(Find("PauseScreen"));
+        Run("resume", "click Play", "wait 0.6", "pause", "wait 0.1");
+        Assert.NotNull(Find("PauseScreen"));
+        Assert.Equal(0, Time.timeScale);
+        Run("resume", "click Continue", "wait 0.6");
+        Assert.Null(Find("PauseScreen"));
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheViewFollowsTheBall()
+    {
+        Start();
+        Vector3 camera = Find("Main Camera").transform.position - Ball.position;
+        Vector3 shadow = Find("Shadow").transform.position - Ball.position;
+        var planet = Find("Planets").transform.GetChild(0);
+        float spin = planet.rotation.w;
+        Run("click Play", "wait 3");
+        Assert.True((Find("Main Camera").transform.position - Ball.position - camera).magnitude < 1);
+        Assert.True((Find("Shadow").transform.position - Ball.position - shadow).magnitude < 0.01f);
+        Assert.True((Find("Tail").transform.position - Ball.position).magnitude < 1);
+        Assert.True(Math.Abs(Find("Target").transform.position.x - Ball.position.x) < 0.5f);
+        Assert.Equal(Ball.position.x + 0.4f, Find("RightMarker").transform.position.x, 3);
+        Assert.Equal(Ball.position.y - 150, Find("BigPlanet").transform.position.y, 3);
+        Assert.NotEqual(spin, planet.rotation.w);
+        Assert.True(RunUntil(() => Find("Fade") != null));
+        Assert.True(Find("Fade").GetComponent<Animator>().GetBool("start"));
+    }
+
+    [Fact]
+    public void NoReviveIsOfferedForAScoreOfZero()
+    {
+        Start();
+        Run("click Play", "wait 0.6", "hold Left", "wait 2", "release Left");
+        Assert.True(RunUntil(() => Time.timeScale == 0));
+        Run("wait 0.1");
+        Assert.Equal("0", Text("EndScore"));
+        Assert.Null(Find("Revive"));
+    }
+
+    [Fact]
+    public void TheInterstitialIsAskedForOnTheFirstOfEachThreeGameOversOnly()
+    {
+        Start();
+        Constant.AdShowTime = 1;
+        PlayUntilGameOver();
+        Assert.Equal(2, Constant.AdShowTime);
+        Run("click Restart", "wait 0.1");
+        PlayUntilGameOver();
+        Assert.Equal(0, Constant.AdShowTime);
+        Assert.DoesNotContain("Enter Ads", log.ToString());
+    }
+
+    [Fact]
+    public void ASkippedVideoGivesNoRevive()
+    {
+        Start();
+        PlayUntilGameOver();
+        Advertisement.result = ShowResult.Skipped;
+        Run("click Revive", "wait 0.5");
+        Assert.Equal(0, Time.timeScale);
+        Assert.NotNull(Find("GameEndPanel"));
+        Assert.Equal(0, PlayerPrefs.GetInt("total_revive"));
+    }
+
+    [Fact]
+    public void OnlyUnlockedItemsCanBeChosenAndTheChoiceIsKept()
+    {
+        Start(prefs: new[] { ("4", 2) });
+        Run("click Shop", "wait 0.6", "click Ball0", "wait 0.6");
+        Assert.Equal("BallModel1", Ball.GetChild(0).gameObject.name);
+        Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("0"));
+        Run("click Ball4", "wait 0.6");
+        Assert.Equal("BallModel4", Ball.GetChild(0).gameObject.name);
+        Assert.Equal(SlideShowBallState.CURRENT, PlayerPrefs.GetInt("4"));
+        Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("1"));
+
+        Host.Start();
+        Run("wait 0.5", "click Shop", "wait 0.6");
+        Assert.Equal("BallModel4", Ball.GetChild(0).gameObject.name);
+        Assert.Equal("Use", Text("Ball1Text"));
+        Assert.Equal("", Text("Ball4Text"));
+    }
+
+    [Fact]
+    public void GamesMissionsFireOnTheirExactCount()
+    {
+        Start(prefs: new[] { ("total_game_played", 5) });
+        PlayUntilGameOver();
+        Assert.Equal(6, PlayerPrefs.GetInt("total_game_played"));
+        Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("0"));
+    }
+
+    [Fact]
+    public void MutedMeansNoMusicNoCheckpointSoundAndNoButtonSound()
+    {
+        Start(prefs: new[] { ("muted", 1) });
+        var press = Find("Play").GetComponent<AudioSource>();
+        Run("click Play", "wait 1.7");
+        Assert.False(press.isPlaying || Playing("GamePlayMusic"));
+        Assert.True(RunUntil(() => Text("Score") == "1", 8));
+        Assert.False(Playing("CheckpointSound"));
     }
 
     /// <summary>
