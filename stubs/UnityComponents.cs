@@ -13,11 +13,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value, true);
-        }
+        public Transform parent => parentTransform;
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
@@ -48,11 +44,7 @@ namespace UnityEngine
             set => localRotation = parent is null ? value : Quaternion.Inverse(parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         internal Vector3 lossyScale => parent is null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
@@ -67,9 +59,6 @@ namespace UnityEngine
             Vector3 p = Quaternion.Inverse(localRotation) * ((parent is null ? point : parent.InverseTransformPoint(point)) - localPosition);
             return new Vector3(p.x / localScale.x, p.y / localScale.y, p.z / localScale.z);
         }
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);

@@ -194,9 +194,7 @@ namespace UnityEngine
         internal static double now, unscaledNow, fixedNow;
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
-        public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
     }
 
     public static class PlayerPrefs
@@ -254,7 +252,7 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public const float FrameTime = 1 / 60f;
+        const float FrameTime = 1 / 60f;
         const double FixedStep = 0.02;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();

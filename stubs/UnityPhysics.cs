@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's physics: plain, not a physics engine. Bodies take gravity and
-// forces each 0.02 s step; a moving body's sphere is pushed out of the colliders it meets and
+// Stand-in for the Unity engine's physics: plain, not a physics engine. Bodies (of mass 1) take
+// gravity and forces each 0.02 s step; a moving body's sphere is pushed out of the colliders it meets and
 // loses the part of its velocity going into them; collision and trigger messages are sent when
 // contacts begin and end. Only the pairs this game has: sphere with sphere, sphere with box.
 using System;
@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1;
         internal Vector3 force;
 
         public void AddForce(Vector3 force) => this.force += force;
@@ -63,7 +61,7 @@ namespace UnityEngine
             {
                 if (!body.isKinematic)
                 {
-                    body.velocity += (body.force / body.mass + (body.useGravity ? new Vector3(0, -9.81f, 0) : Vector3.zero)) * dt;
+                    body.velocity += (body.force + new Vector3(0, -9.81f, 0)) * dt;
                     body.transform.position += body.velocity * dt;
                 }
                 body.force = Vector3.zero;

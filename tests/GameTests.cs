@@ -7,6 +7,9 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
+// The engine stand-in's state is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Plays the Main scene through the host's commands. On seed 2 the road starts at checkpoint 30
 /// and a ball left alone crosses four checkpoints, then rolls off the road.
@@ -171,6 +174,32 @@ public class GameTests
     }
 
     [Fact]
+    public void AFallCaughtInTimeLandsTurnsTheRoadBackAndCounts()
+    {
+        Start();
+        Run("click Play", "wait 1.1", "hold Left", "wait 0.7", "release Left", "wait 3", "hold Right");
+        int lastSpark = -100, frame = 0;
+        Assert.True(RunUntil(() =>
+        {
+            if (Find("LeftSparks") != null || Find("RightSparks") != null) lastSpark = frame;
+            frame++;
+            return Find("Fade") != null;
+        }, 1));
+        Assert.InRange(frame - lastSpark, 0, 20);
+        Assert.True(Playing("FallSound"));
+        Assert.Null(Find("Shadow"));
+        Assert.True(RunUntil(() => PlayerPrefs.GetInt("3") == SlideShowBallState.UNLOCK, 1));
+        Run("release Right", "wait 0.2");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Null(Find("Fade"));
+        Assert.NotNull(Find("Shadow"));
+        Assert.False(Playing("FallSound"));
+        var math = Player.realPath[0].GetComponent<BGCcMath>();
+        math.CalcPositionByClosestPoint(Ball.position, out float distance);
+        Assert.True(Vector3.Angle(math.CalcTangentByDistance(distance), Vector3.forward) <= 27);
+    }
+
+    [Fact]
     public void GameOverStopsTimeAndOffersARevive()
     {
         Start();
@@ -233,6 +262,7 @@ public class GameTests
         Assert.Equal("revive 2 times", Text("Ball2Text"));
         Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("18"));
         Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("17"));
+        Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("19"));
     }
 
     [Fact]
@@ -404,6 +434,23 @@ public class GameTests
         PlayUntilGameOver();
         Assert.Equal(6, PlayerPrefs.GetInt("total_game_played"));
         Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("0"));
+    }
+
+    [Fact]
+    public void FallAndLandMissionsFireOnTheFirstAndThirdLandingOfAGame()
+    {
+        Start();
+        Run("click Play", "wait 5.6", "hold Right", "wait 0.4", "release Right", "wait 2", "hold Left");
+        Assert.True(RunUntil(() => PlayerPrefs.GetInt("3") == SlideShowBallState.UNLOCK, 1));
+        Run("release Left");
+        // After each game over the road is put back under the ball, which lands on it.
+        Assert.True(RunUntil(() => Time.timeScale == 0));
+        Run("wait 0.5");
+        Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("9"));
+        Run("click Revive");
+        Assert.True(RunUntil(() => Time.timeScale == 0));
+        Run("wait 0.5");
+        Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("9"));
     }
 
     [Fact]
