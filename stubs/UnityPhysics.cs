@@ -34,11 +34,7 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
     }
 
-    public class Collision
-    {
-        public GameObject gameObject;
-        public Collider collider;
-    }
+    public class Collision { }
 
     public static class Physics
     {
@@ -92,8 +88,8 @@ namespace UnityEngine
             }
             foreach (var (a, b) in touchingNow.Where(p => !touching.Contains(p)))
             {
-                Tell(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-                Tell(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+                Tell(a, "OnCollisionEnter", new Collision());
+                Tell(b, "OnCollisionEnter", new Collision());
             }
             Trigger(triggering.Where(p => !triggeringNow.Contains(p)).ToArray(), "OnTriggerExit");
             Trigger(triggeringNow.Where(p => !triggering.Contains(p)).ToArray(), "OnTriggerEnter");
