@@ -33,14 +33,14 @@ public static class Host
             case "click":
                 var target = Find(arg);
                 PointerDown(target);
-                foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData());
+                PointerUp(target);
                 target.GetComponent<Button>()?.onClick.Invoke();
                 break;
             case "hold":
                 PointerDown(Find(arg));
                 break;
             case "release":
-                foreach (var h in Find(arg).GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData());
+                PointerUp(Find(arg));
                 break;
             case "swipe":
                 var slideShow = Find(arg).GetComponent<BallSlideShow>();
@@ -66,7 +66,7 @@ public static class Host
     }
 
     /// <summary>The active screens, every active text with its value, the time scale and the sounds playing.</summary>
-    public static string Show()
+    static string Show()
     {
         var canvas = GameObject.Find("Canvas").transform;
         var screens = Enumerable.Range(0, canvas.childCount).Select(canvas.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.gameObject.name);
@@ -81,5 +81,10 @@ public static class Host
     static void PointerDown(GameObject target)
     {
         foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData());
+    }
+
+    static void PointerUp(GameObject target)
+    {
+        foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData());
     }
 }

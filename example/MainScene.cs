@@ -74,7 +74,6 @@ public static class MainScene
         player.track2 = pieces[1].transform;
         player.realTrack = new[] { pieces[0].transform, pieces[1].transform };
         player.realPath = pieces.Select(p => p.curve).ToArray();
-        player.path = player.realPath[0];
         player.scoreController = pieces;
 
         player.gamePlay = Make("GamePlayMusic", null).AddComponent<AudioSource>();
@@ -88,7 +87,6 @@ public static class MainScene
         ui.Player = ball;
         ui.mutedSprite = new Sprite { name = "Muted" };
         ui.unmutedSprite = new Sprite { name = "Unmuted" };
-        player.ad = managers;
 
         var canvas = Make("Canvas", null, typeof(RectTransform)).transform;
         var main = Ui("MainScreen", canvas);
@@ -125,8 +123,6 @@ public static class MainScene
         shopController.track.SetActive(false);
         var ballItems = Items("Ball", shopController.ball.transform, 0, player, prefabs.transform);
         var trackItems = Items("Road", shopController.track.transform, 10, player, prefabs.transform);
-        player.balls = ballItems.Select(b => b.GetComponent<SlideShowBall>()).ToArray();
-        player.tracks = trackItems.Select(b => b.GetComponent<SlideShowBall>()).ToArray();
         player.ballButtons = ballItems;
         player.trackButtons = trackItems;
         MakeButton("Back", shop.transform, 0, -300, ui.GotoMain);

@@ -113,17 +113,14 @@ namespace UnityEngine
             if (destroyed) return;
             if (activeInHierarchy) Engine.Activate(this, false);
             transform.parent?.children.Remove(transform);
-            MarkDestroyed();
+            foreach (var g in Tree())
+            {
+                g.destroyed = true;
+                foreach (var c in g.components) c.destroyed = true;
+            }
         }
 
         internal IEnumerable<GameObject> Tree() => transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this);
-
-        void MarkDestroyed()
-        {
-            destroyed = true;
-            foreach (var c in components) c.destroyed = true;
-            foreach (var child in transform.children) child.gameObject.MarkDestroyed();
-        }
     }
 
     public class Component : Object

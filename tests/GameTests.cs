@@ -219,9 +219,9 @@ public class GameTests
     }
 
     [Fact]
-    public void ReviveGoesOnFromTheLastCheckpoint()
+    public void ReviveGoesOnFromTheLastCheckpointAndTheSecondReviveUnlocksBallTwo()
     {
-        Start();
+        Start(prefs: new[] { ("total_revive", 1) });
         PlayUntilGameOver();
         Run("click Revive", "wait 0.1");
         Assert.Equal(1, Time.timeScale);
@@ -232,7 +232,8 @@ public class GameTests
         Run("wait 1");
         Assert.True(Grounded);
         Assert.True(Ball.position.z > z + 3);
-        Assert.Equal(1, PlayerPrefs.GetInt("total_revive"));
+        Assert.Equal(2, PlayerPrefs.GetInt("total_revive"));
+        Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("2"));
     }
 
     [Fact]
@@ -263,15 +264,6 @@ public class GameTests
         Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("18"));
         Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("17"));
         Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("19"));
-    }
-
-    [Fact]
-    public void TheSecondReviveUnlocksBallTwo()
-    {
-        Start(prefs: new[] { ("total_revive", 1) });
-        PlayUntilGameOver();
-        Run("click Revive");
-        Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("2"));
     }
 
     [Fact]
