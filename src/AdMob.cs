@@ -230,7 +230,11 @@ public class AdMob : MonoBehaviour
 
 
 
-        // Initialize an InterstitialAd.
+        // Initialize an InterstitialAd, destroying the one it replaces.
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
 
         // Called when an ad request has successfully loaded.

@@ -5,6 +5,7 @@ public class CameraController : MonoBehaviour
 
     public Transform target; //Track car position
     Vector3 offset;
+    Vector3 vel;
     AudioListener audioListener;
 
     void Start()
@@ -18,8 +19,6 @@ public class CameraController : MonoBehaviour
     {
         Vector3 newPos = target.position;
         newPos -= offset;
-        // Velocity starts from zero each physics step, so none carries over between steps.
-        Vector3 vel = Vector3.zero;
         transform.position = Vector3.SmoothDamp(transform.position, newPos, ref vel, 0.03f);
     }
 }

@@ -34,7 +34,8 @@ public class MissionController : MonoBehaviour
         "score 250 points in total"};
 
     /// <summary>
-    /// Fall-and-land count for this component's lifetime; it is not saved to PlayerPrefs.
+    /// Fall-and-land count for this component's lifetime, which is one game: the scene reloads for
+    /// the next. The total across games is saved in PlayerPrefs.
     /// </summary>
     int count;
 
@@ -99,6 +100,8 @@ public class MissionController : MonoBehaviour
         if (eventOnFirstMissionUnlocked != null)
         {
             count++;
+            int total = PlayerPrefs.GetInt("total_fall_and_land", 0) + 1;
+            PlayerPrefs.SetInt("total_fall_and_land", total);
             if(count == 1)
             {
                 eventOnFirstMissionUnlocked(3);
@@ -107,15 +110,15 @@ public class MissionController : MonoBehaviour
             {
                 eventOnFirstMissionUnlocked(9);
             }
-            else if (count == 25)
+            if (total == 25)
             {
                 eventOnFirstMissionUnlocked(10);
             }
-            else if (count == 10)
+            if (count == 10)
             {
                 eventOnFirstMissionUnlocked(14);
             }
-            else if (count == 50)
+            if (total == 50)
             {
                 eventOnFirstMissionUnlocked(16);
             }

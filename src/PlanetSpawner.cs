@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// With ExecuteInEditMode, Start also runs in the editor, so each load can add a new planet under
-/// this object.
+/// With ExecuteInEditMode, Start also runs in the editor, so a planet is spawned only in play mode,
+/// where it is not saved into the scene.
 /// </summary>
 [ExecuteInEditMode]
 public class PlanetSpawner : MonoBehaviour {
@@ -15,7 +15,8 @@ public class PlanetSpawner : MonoBehaviour {
     // Use this for initialization
     void Start () {
         Debug.Log("Game started");
-        SpawnPlanet();
+        if (Application.isPlaying)
+            SpawnPlanet();
 	}
 	
 	// Update is called once per frame

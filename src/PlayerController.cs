@@ -122,7 +122,8 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Waits one frame, then moves the road so the chosen checkpoint sits under the ball. A new
-    /// game starts at a random checkpoint from 1 to 39, and a revive uses the last one touched.
+    /// game starts at a random checkpoint from 1 to 39, and a revive uses the last one touched, or
+    /// the start one before any is.
     /// </summary>
     private IEnumerator ResetNew(bool isRevive) {
         yield return null;
@@ -187,6 +188,7 @@ public class PlayerController : MonoBehaviour
         if (!isRevive)
         {
             scoreController[realCurrentTrack].StartFrom(pos);
+            lastCheckpoint = pos;
             // On a new game, numbering restarts at 1 from pos. Example: pos 10 turns lastScore 44
             // into 34, so the next piece starts where this one's numbers end.
             lastScore = lastScore - pos;
@@ -379,6 +381,8 @@ public class PlayerController : MonoBehaviour
 
         Time.timeScale = 0;
         gamePlay.Stop();
+        // The road put back under the ball below is not a landing.
+        isForKin = false;
         // Both events are raised unguarded; each needs a subscriber or the call throws.
         eventOnPlayerDead();
         eventOnPlayerDeadWithPoint(score);

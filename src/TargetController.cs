@@ -4,11 +4,12 @@ public class TargetController : MonoBehaviour {
     public Transform target;
  	
 	private float offsetZ;
+	private Vector3 velocity;
 
     // Use this for initialization
     void Start () {
 		// Keeps the starting z gap to the target, while x and y follow the target directly.
-		offsetZ = target.position.z - transform.position.z;
+		offsetZ = transform.position.z - target.position.z;
 	}
 	
 	// Update is called once per frame
@@ -16,7 +17,6 @@ public class TargetController : MonoBehaviour {
         Vector3 pos = target.position;
         pos.z += offsetZ;
 
-        Vector3 velocity = Vector3.zero;
 		// A smoothing time of 0.125 s eases the follower toward the target position.
 		transform.position = Vector3.SmoothDamp(transform.position, pos, ref velocity, 0.125f);       
 	}

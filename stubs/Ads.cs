@@ -101,6 +101,7 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) => Load();
         public void Show() => Show(() => { });
+        public void Destroy() => Debug.Log("InterstitialAd destroyed");
     }
 
     public class RewardBasedVideoAd : AdStandIn

@@ -220,6 +220,7 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform = RuntimePlatform.WindowsEditor;
+        public static bool isPlaying => true;
         public static bool quitRequested;
         public static void Quit() => quitRequested = true;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);

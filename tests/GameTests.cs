@@ -259,7 +259,7 @@ public class GameTests
         PlayUntilGameOver();
         Run("wait 0.5", "click Restart", "wait 0.1", "click Shop", "wait 0.6");
         Assert.Equal("Use", Text("Ball0Text"));
-        Assert.Equal("Use", Text("Ball3Text"));
+        Assert.Equal("Fall off and land back on the road 1 times in one game", Text("Ball3Text"));
         Assert.Equal("revive 2 times", Text("Ball2Text"));
         Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("18"));
         Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("17"));
@@ -357,6 +357,7 @@ public class GameTests
         Assert.True((Find("Shadow").transform.position - Ball.position - shadow).magnitude < 0.01f);
         Assert.True((Find("Tail").transform.position - Ball.position).magnitude < 1);
         Assert.True(Math.Abs(Find("Target").transform.position.x - Ball.position.x) < 0.5f);
+        Assert.InRange(Find("Target").transform.position.z - Ball.position.z, 2.5f, 5);
         Assert.Equal(Ball.position.x + 0.4f, Find("RightMarker").transform.position.x, 3);
         Assert.Equal(Ball.position.y - 150, Find("BigPlanet").transform.position.y, 3);
         Assert.NotEqual(spin, planet.rotation.w);
@@ -373,6 +374,12 @@ public class GameTests
         Run("wait 0.1");
         Assert.Equal("0", Text("EndScore"));
         Assert.Null(Find("Revive"));
+        // The road goes back to the checkpoint the game started on and stops turning.
+        Run("wait 2");
+        Quaternion turn = Ball.rotation;
+        Run("wait 1");
+        Assert.Equal(turn, Ball.rotation);
+        Assert.True((Checkpoints(0)[29].transform.position - Ball.position).magnitude < 1);
     }
 
     [Fact]
@@ -429,20 +436,19 @@ public class GameTests
     }
 
     [Fact]
-    public void FallAndLandMissionsFireOnTheFirstAndThirdLandingOfAGame()
+    public void FallAndLandMissionsCountLandingsInAGameAndInAllGamesButNotGameOvers()
     {
-        Start();
+        Start(prefs: new[] { ("total_fall_and_land", 24) });
         Run("click Play", "wait 5.6", "hold Right", "wait 0.4", "release Right", "wait 2", "hold Left");
         Assert.True(RunUntil(() => PlayerPrefs.GetInt("3") == SlideShowBallState.UNLOCK, 1));
+        Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("10"));
         Run("release Left");
-        // After each game over the road is put back under the ball, which lands on it.
+        // After each game over the road is put back under the ball, which is no landing.
+        Assert.True(RunUntil(() => Time.timeScale == 0));
+        Run("wait 0.5", "click Revive");
         Assert.True(RunUntil(() => Time.timeScale == 0));
         Run("wait 0.5");
-        Assert.Equal(SlideShowBallState.NORMAL, PlayerPrefs.GetInt("9"));
-        Run("click Revive");
-        Assert.True(RunUntil(() => Time.timeScale == 0));
-        Run("wait 0.5");
-        Assert.Equal(SlideShowBallState.UNLOCK, PlayerPrefs.GetInt("9"));
+        Assert.Equal(25, PlayerPrefs.GetInt("total_fall_and_land"));
     }
 
     [Fact]
