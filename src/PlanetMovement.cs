@@ -21,7 +21,7 @@ public class PlanetMovement : MonoBehaviour {
     {
         // Not scaled by deltaTime, so the spin rate follows the frame rate.
         transform.Rotate(Vector3.forward, Speed);
-        Vector3 newRotation = new Vector3(transform.position.x, player.transform.position.y + offset, transform.position.z);
-        transform.position = newRotation;
+        Vector3 newPosition = new Vector3(transform.position.x, player.transform.position.y + offset, transform.position.z);
+        transform.position = newPosition;
 	}
 }

@@ -87,7 +87,7 @@ public class PlayerController : MonoBehaviour
     public GameObject ad;
     public Button showAdd;
 
-    private bool isForKin;
+    private bool hasFallen;
     private bool isRunning;
 
     private void Awake()
@@ -155,10 +155,10 @@ public class PlayerController : MonoBehaviour
 
             if (pos > 0)
             {
-                GameObject iTem = scoreController[realCurrentTrack].GetObjectRotationAt(pos - 1);
-                if(iTem != null)
+                GameObject checkpoint = scoreController[realCurrentTrack].GetObjectRotationAt(pos - 1);
+                if(checkpoint != null)
                 {
-                    trackTransform.RotateAround(iTem.transform.position, Vector3.up, 3f);
+                    trackTransform.RotateAround(checkpoint.transform.position, Vector3.up, 3f);
                 }
             }
 
@@ -176,12 +176,12 @@ public class PlayerController : MonoBehaviour
 
         if (pos > 0)
         {
-            GameObject obt = scoreController[realCurrentTrack].GetObjectRotationAt(pos - 1);
+            GameObject checkpoint = scoreController[realCurrentTrack].GetObjectRotationAt(pos - 1);
 
-            if (obt != null)
+            if (checkpoint != null)
             {
                 // Hides the checkpoint the ball starts on.
-                obt.SetActive(false);
+                checkpoint.SetActive(false);
             }
         }
 
@@ -261,7 +261,7 @@ public class PlayerController : MonoBehaviour
             // The ball is touching ground again during the fall window, so the death is cancelled.
             if (isRunning)
             {
-                if (isForKin)
+                if (hasFallen)
                 {
                     player.isKinematic = true;
                 }
@@ -275,9 +275,9 @@ public class PlayerController : MonoBehaviour
                 isRunning = false;
 
 
-                // isForKin is set only after the 0.2 s grace delay, so short hops are not counted
+                // hasFallen is set only after the 0.2 s grace delay, so short hops are not counted
                 // as a fall and landing.
-                if (isForKin)
+                if (hasFallen)
                 {
                     eventOnPlayerFallAndLand();
                     jumped = false;
@@ -288,7 +288,7 @@ public class PlayerController : MonoBehaviour
 
                     Vector3 point = math.CalcPositionByClosestPoint(transform.position, out positionDistance);
                     StartCoroutine(RotateTrack(math, positionDistance));
-                    isForKin = false;
+                    hasFallen = false;
                 }
             }
         }
@@ -371,7 +371,7 @@ public class PlayerController : MonoBehaviour
             gameEndAudioSource.Play();
         }
         
-        isForKin = true;
+        hasFallen = true;
         shadow.SetActive(false);
         jumped = true;
         for (int i = 0; i < 3; i++)
@@ -382,7 +382,7 @@ public class PlayerController : MonoBehaviour
         Time.timeScale = 0;
         gamePlay.Stop();
         // The road put back under the ball below is not a landing.
-        isForKin = false;
+        hasFallen = false;
         // Both events are raised unguarded; each needs a subscriber or the call throws.
         eventOnPlayerDead();
         eventOnPlayerDeadWithPoint(score);
@@ -470,17 +470,17 @@ public class PlayerController : MonoBehaviour
 
     private void OnEnable()
     {
-        AdMob.EventOnVideoAdRewarded += EventOnVideoAdRewardedd;
+        AdMob.EventOnVideoAdRewarded += EventOnVideoAdRewarded;
         MissionController.eventOnFirstMissionUnlocked += UnlockBall;
     }
 
     private void OnDisable()
     {
-        AdMob.EventOnVideoAdRewarded -= EventOnVideoAdRewardedd;
+        AdMob.EventOnVideoAdRewarded -= EventOnVideoAdRewarded;
         MissionController.eventOnFirstMissionUnlocked -= UnlockBall;
     }
 
-    private void EventOnVideoAdRewardedd()
+    private void EventOnVideoAdRewarded()
     {
         fadeIn.SetActive(false);
         bestScore.SetActive(false);

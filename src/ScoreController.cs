@@ -41,10 +41,10 @@ public class ScoreController : MonoBehaviour
         {
             Vector3 bgPosition = bgMath.CalcByDistance(BGCurveBaseMath.Field.Position, i * gap);
             Vector3 bgTangent = bgMath.CalcTangentByDistance((i * gap));
-            GameObject temp = Instantiate(number, bgPosition, Quaternion.LookRotation(-bgTangent), this.transform);
-            temp.GetComponent<ScoreTextLook>().position = i;
-            temp.transform.GetChild(0).GetComponent<TextMesh>().text = i.ToString();
-            scoreData[i - 1] = temp.transform.GetChild(0).GetComponent<TextMesh>();
+            GameObject checkpoint = Instantiate(number, bgPosition, Quaternion.LookRotation(-bgTangent), this.transform);
+            checkpoint.GetComponent<ScoreTextLook>().position = i;
+            checkpoint.transform.GetChild(0).GetComponent<TextMesh>().text = i.ToString();
+            scoreData[i - 1] = checkpoint.transform.GetChild(0).GetComponent<TextMesh>();
         }
     }
 
