@@ -286,7 +286,7 @@ public class PlayerController : MonoBehaviour
 
                     float positionDistance = 0;
 
-                    Vector3 point = math.CalcPositionByClosestPoint(transform.position, out positionDistance);
+                    math.CalcPositionByClosestPoint(transform.position, out positionDistance);
                     StartCoroutine(RotateTrack(math, positionDistance));
                     hasFallen = false;
                 }
@@ -303,8 +303,7 @@ public class PlayerController : MonoBehaviour
 
         Vector3 rotationPosition = transform.position;
 
-        Vector3 tangent = Vector3.zero;
-        tangent = math.CalcTangentByDistance(positionDistance);
+        Vector3 tangent = math.CalcTangentByDistance(positionDistance);
         while (Vector3.Angle(tangent, Vector3.forward) > 20)
         {
             tangent = math.CalcTangentByDistance(positionDistance);
@@ -409,8 +408,7 @@ public class PlayerController : MonoBehaviour
             // Swaps the ball model by replacing child 0, so the ball prefab must be this object's
             // first child.
             Destroy(transform.GetChild(0).gameObject);
-            var ballScript = button.GetComponent<SlideShowBall>();
-            Instantiate(ballScript.prefab, transform);
+            Instantiate(ball.prefab, transform);
             currentBall.SetState(SlideShowBallState.UNLOCK);
             ball.SetState(SlideShowBallState.CURRENT);
             currentBall = ball;
@@ -430,8 +428,7 @@ public class PlayerController : MonoBehaviour
         yield return new WaitForSecondsRealtime(0.1f);
         var ball = button.GetComponent<SlideShowBall>();
         Destroy(transform.GetChild(0).gameObject);
-        var ballScript = button.GetComponent<SlideShowBall>();
-        Instantiate(ballScript.prefab, transform);
+        Instantiate(ball.prefab, transform);
         ball.SetState(SlideShowBallState.CURRENT);
         currentBall = ball;
     }
@@ -562,7 +559,7 @@ public class PlayerController : MonoBehaviour
 
         // Reads the setting after a one-second delay, so the button's own handler must have saved
         // it by then.
-        var muted = PlayerPrefs.GetInt("muted") == 1 ? true : false;
+        var muted = PlayerPrefs.GetInt("muted") == 1;
 
         if (muted)
         {

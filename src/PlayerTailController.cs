@@ -18,10 +18,6 @@ public class PlayerTailController : MonoBehaviour {
     }
 
     void FixedUpdate () {
-        float horizontal = Input.GetAxis("Horizontal");
-
-        Vector3 currentRotation = transform.eulerAngles;
-
         transform.Rotate(new Vector3(100, 100, 100));
         Vector3 targetPos = target.position;
         targetPos -= offset;

@@ -40,7 +40,7 @@ public class ScoreController : MonoBehaviour
         for (int i = 1; i <= boxCount; i++)
         {
             Vector3 bgPosition = bgMath.CalcByDistance(BGCurveBaseMath.Field.Position, i * gap);
-            Vector3 bgTangent = bgMath.CalcTangentByDistance((i * gap));
+            Vector3 bgTangent = bgMath.CalcTangentByDistance(i * gap);
             GameObject checkpoint = Instantiate(number, bgPosition, Quaternion.LookRotation(-bgTangent), this.transform);
             checkpoint.GetComponent<ScoreTextLook>().position = i;
             checkpoint.transform.GetChild(0).GetComponent<TextMesh>().text = i.ToString();

@@ -34,7 +34,7 @@ public class UIController : MonoBehaviour {
 	void Start () {
 
         // A missing key reads as 0, so sound starts unmuted.
-        bool muted = PlayerPrefs.GetInt("muted") == 1 ? true : false;
+        bool muted = PlayerPrefs.GetInt("muted") == 1;
 
         if (muted)
         {
@@ -174,12 +174,12 @@ public class UIController : MonoBehaviour {
     {
         // The handler is added here and removed in OnDisable, so a disabled or destroyed
         // controller receives no death events.
-        PlayerController.eventOnPlayerDead += new PlayerController.OnPlayerDead(EventOnPlayerDead);
+        PlayerController.eventOnPlayerDead += EventOnPlayerDead;
     }
 
     void OnDisable()
     {
-        PlayerController.eventOnPlayerDead -= new PlayerController.OnPlayerDead(EventOnPlayerDead);
+        PlayerController.eventOnPlayerDead -= EventOnPlayerDead;
     }
 
     public void OnClickFavorite() {
@@ -191,7 +191,7 @@ public class UIController : MonoBehaviour {
         Debug.Log("Mute called");
 
         // Flips the stored flag; only the muting path stops the player's gamePlay sound.
-        bool muted = PlayerPrefs.GetInt("muted") == 1 ? true : false;
+        bool muted = PlayerPrefs.GetInt("muted") == 1;
 
         if (muted)
         {
