@@ -35,16 +35,16 @@ public class SlideShowBall : MonoBehaviour {
 
 	public void SetState(int state) {
 
-		// Values match SlideShowBallState; any other value changes nothing.
+		// Any other value changes nothing.
 		switch (state) {
 
-		case 0:
+		case SlideShowBallState.NORMAL:
 			SetNormal();
 			break;
-		case 1:
+		case SlideShowBallState.CURRENT:
 			SetCurrent();
 			break;
-		case 2:
+		case SlideShowBallState.UNLOCK:
 			SetUnlock();
 			break;
 		}

@@ -4,7 +4,7 @@ using UnityEngine;
 /// These values are stored per item in PlayerPrefs and switched on by SlideShowBall.SetState.
 /// </summary>
 public class SlideShowBallState {
-	public static int NORMAL = 0;
-	public static int CURRENT = 1;
-	public static int UNLOCK = 2;
+	public const int NORMAL = 0;
+	public const int CURRENT = 1;
+	public const int UNLOCK = 2;
 }

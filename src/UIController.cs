@@ -162,12 +162,11 @@ public class UIController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Hides the gameplay screen by the fixed index 1, which is GAME_PLAY; current is left
-    /// unchanged.
+    /// Hides the gameplay screen; current is left unchanged.
     /// </summary>
     void EventOnPlayerDead()
     {
-        screens[1].SetActive(false);
+        screens[(int)SCREENS.GAME_PLAY].SetActive(false);
     }
 
     void OnEnable()
