@@ -134,10 +134,7 @@ namespace UnityEngine
             gameObject.Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -287,7 +284,7 @@ namespace UnityEngine
             GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
         }
 
-        /// <summary>Sends a message with one argument to every active, enabled behaviour.</summary>
+        /// <summary>Sends a message with one argument to every active behaviour.</summary>
         public static void SendToAll(string message, object arg)
         {
             foreach (var b in Live()) Send(b, message, arg.GetType(), arg);
@@ -329,7 +326,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<MonoBehaviour> Live() =>
-            behaviours.ToArray().Where(b => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy);
+            behaviours.ToArray().Where(b => !b.destroyed && b.gameObject.activeInHierarchy);
 
         internal static void Register(Component c)
         {
@@ -370,7 +367,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Send(b, "Awake");
             }
-            if (b.enabled) Send(b, "OnEnable");
+            Send(b, "OnEnable");
         }
 
         // Awake and OnEnable for what becomes active, OnDisable and an end to coroutines for what
@@ -380,7 +377,7 @@ namespace UnityEngine
             foreach (var b in g.components.OfType<MonoBehaviour>().ToArray())
             {
                 if (on) Wake(b);
-                else if (b.awoken && b.enabled)
+                else if (b.awoken)
                 {
                     Send(b, "OnDisable");
                     foreach (var c in coroutines.Where(c => c.owner == b)) c.done = true;

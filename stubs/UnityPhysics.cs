@@ -20,8 +20,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
-        internal bool live => enabled && !destroyed && gameObject.activeInHierarchy;
+        internal bool live => !destroyed && gameObject.activeInHierarchy;
     }
 
     public class SphereCollider : Collider
@@ -111,7 +110,7 @@ namespace UnityEngine
         static void Tell(Collider to, string message, object arg)
         {
             if (!to.gameObject.activeInHierarchy) return;
-            foreach (var b in to.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToArray())
+            foreach (var b in to.gameObject.components.OfType<MonoBehaviour>().ToArray())
                 Engine.Send(b, message, arg is Collision ? typeof(Collision) : typeof(Collider), arg);
         }
 
